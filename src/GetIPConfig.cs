@@ -59,11 +59,12 @@ namespace GetIP
                     // Loopback adapters are skipped before any key is added, so a later adapter
                     // can still be reported.
                     if (ipv4 == "127.0.0.1" || ipv4 == "localhost") { continue; }
+                    // So is an adapter whose hardware address is empty or short, such as a tunnel.
+                    if (strPhysicalAddress.Length < 12) { continue; }
  
                     json.Add("ipv4", ipv4);
                     json.Add("ipv6", ipv6);
-                    // Assumes a 12-hex-digit address, e.g. "001A2B3C4D5E" becomes
-                    // "00-1A-2B-3C-4D-5E"; a shorter string throws and lands in the catch.
+                    // A 12-hex-digit address, e.g. "001A2B3C4D5E", becomes "00-1A-2B-3C-4D-5E".
                     strPhysicalAddress = strPhysicalAddress.Substring(0, 2) + "-" + strPhysicalAddress.Substring(2, 2)
                         + "-" + strPhysicalAddress.Substring(4, 2)
                         + "-" + strPhysicalAddress.Substring(6, 2)
@@ -89,7 +90,7 @@ namespace GetIP
                 // duplicate-key error that escapes the method.
                 result.Add("errorCode", "-1");
                 result.Add("errorMessage", ee.Message);
-                result.Add("errorMessage1", System.Environment.StackTrace);
+                result.Add("errorMessage1", ee.StackTrace);
                 string outjson = JsonConvert.SerializeObject(result);
                 mystr = outjson.ToString();
             }
@@ -101,8 +102,8 @@ namespace GetIP
         /// </summary>
         public string GetUserName()
         {
-            ManagementClass mc = new ManagementClass("Win32_ComputerSystem");
-            ManagementObjectCollection moc1 = mc.GetInstances();
+            using ManagementClass mc = new ManagementClass("Win32_ComputerSystem");
+            using ManagementObjectCollection moc1 = mc.GetInstances();
             string UserName = "";
             foreach (ManagementObject mo in moc1)
             {
@@ -110,6 +111,7 @@ namespace GetIP
                 {
                     UserName = mo["UserName"].ToString();
                 }
+                mo.Dispose();
 
             }
             return UserName;

@@ -14,10 +14,9 @@ namespace GetIP
 
             try
             {
-                ManagementClass mc;
-                mc = new ManagementClass("Win32_NetworkAdapterConfiguration");
+                using ManagementClass mc = new ManagementClass("Win32_NetworkAdapterConfiguration");
 
-                ManagementObjectCollection moc = mc.GetInstances();
+                using ManagementObjectCollection moc = mc.GetInstances();
                 foreach (ManagementObject mo in moc)
                 {
                     // Casts straight to bool, so a null IPEnabled throws and ends the loop through
@@ -26,9 +25,8 @@ namespace GetIP
                     {
                         ss = mo["MacAddress"].ToString();
                     }
+                    mo.Dispose();
                 }
-                moc = null;
-                mc = null;
                 return ss;
             }
             catch

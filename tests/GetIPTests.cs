@@ -1,8 +1,13 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -54,6 +59,44 @@ namespace GetIP.Tests
             Assert.Equal(new GetIPConfig().GetUserName(), (string)report["result"]["hostName"]);
             Assert.Contains((string)report["result"]["ipv4"], adapter.GetIPProperties().UnicastAddresses.Select(ip => ip.Address.ToString()));
             Assert.Equal(BitConverter.ToString(adapter.GetPhysicalAddress().GetAddressBytes()), (string)report["result"]["mac"]);
+        }
+
+        [DllImport("libc")]
+        private static extern int unshare(int flags);
+
+        [DllImport("libc")]
+        private static extern int ioctl(IntPtr fd, ulong request, byte[] ifreq);
+
+        [Fact]
+        public void IPConfigSkipsAnUpAdapterWithoutHardwareAddress()
+        {
+            // A thread of its own in a new network namespace (CLONE_NEWNET) holds an Up tun
+            // adapter, which has no hardware address, listed before an Up veth pair.
+            string report = null, mac = null;
+            int tunSet = -1;
+            Thread thread = new Thread(() =>
+            {
+                if (unshare(0x40000000) != 0) { return; }
+                using FileStream tun = new FileStream("/dev/net/tun", FileMode.Open, FileAccess.ReadWrite);
+                byte[] ifreq = new byte[40];
+                Encoding.ASCII.GetBytes("tun0").CopyTo(ifreq, 0);
+                BitConverter.GetBytes((short)0x1001).CopyTo(ifreq, 16); // IFF_TUN | IFF_NO_PI
+                tunSet = ioctl(tun.SafeFileHandle.DangerousGetHandle(), 0x400454ca, ifreq); // TUNSETIFF
+                foreach (string args in new[] { "link set tun0 up",
+                    "link add veth0 type veth peer name veth1", "link set veth0 up", "link set veth1 up" })
+                {
+                    Process.Start("ip", args).WaitForExit();
+                }
+                mac = NetworkInterface.GetAllNetworkInterfaces()
+                    .Where(a => a.OperationalStatus == OperationalStatus.Up && a.GetPhysicalAddress().GetAddressBytes().Length == 6)
+                    .Select(a => BitConverter.ToString(a.GetPhysicalAddress().GetAddressBytes())).First();
+                report = new GetIPConfig().IPConfig();
+            });
+            thread.Start();
+            thread.Join();
+            Assert.Equal(0, tunSet);
+            Assert.Equal("0", (string)JObject.Parse(report)["errorCode"]);
+            Assert.Equal(mac, (string)JObject.Parse(report)["result"]["mac"]);
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for System.Management (WMI), which exists only on Windows. It holds only the members
 // that GetIP calls, and answers the two WMI classes that GetIP asks for from this machine's own
-// state; any other class name fails, as WMI does.
+// state; any other class name fails, as WMI does. It holds no native handles, so Dispose frees
+// nothing.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,7 +9,7 @@ using System.Net.NetworkInformation;
 
 namespace System.Management
 {
-    public class ManagementClass
+    public class ManagementClass : IDisposable
     {
         private readonly string path;
 
@@ -47,9 +48,13 @@ namespace System.Management
             }
             throw new ArgumentException("Not found: WMI class " + path);
         }
+
+        public void Dispose()
+        {
+        }
     }
 
-    public class ManagementObjectCollection : IEnumerable
+    public class ManagementObjectCollection : IEnumerable, IDisposable
     {
         private readonly List<ManagementObject> objects;
 
@@ -62,9 +67,13 @@ namespace System.Management
         {
             return objects.GetEnumerator();
         }
+
+        public void Dispose()
+        {
+        }
     }
 
-    public class ManagementObject
+    public class ManagementObject : IDisposable
     {
         private readonly Dictionary<string, object> properties;
 
@@ -76,6 +85,10 @@ namespace System.Management
         public object this[string propertyName]
         {
             get { return properties[propertyName]; }
+        }
+
+        public void Dispose()
+        {
         }
     }
 }
