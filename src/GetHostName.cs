@@ -9,9 +9,7 @@ namespace GetIP
         /// </summary>
         public string HostName()
         {
-           
-           string hn =  Dns.GetHostName();
-           return hn;
+            return Dns.GetHostName();
         } 
     }
 }
