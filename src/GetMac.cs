@@ -10,7 +10,7 @@ namespace GetIP
         /// </summary>
         public string MacAddress()
         {
-            string ss = "";
+            string macAddress = "";
 
             try
             {
@@ -23,15 +23,15 @@ namespace GetIP
                     // the catch.
                     if ((bool)mo["IPEnabled"])
                     {
-                        ss = mo["MacAddress"].ToString();
+                        macAddress = mo["MacAddress"].ToString();
                     }
                     mo.Dispose();
                 }
-                return ss;
+                return macAddress;
             }
             catch
             {
-                return ss;
+                return macAddress;
             }
         }
     }
