@@ -78,8 +78,7 @@ namespace GetIP
                     result.Add("errorCode", "0");
                     result.Add("errorMessage", "成功");
                     result.Add("result", json);
-                    string outjson = JsonConvert.SerializeObject(result);
-                    mystr = outjson.ToString();
+                    mystr = JsonConvert.SerializeObject(result);
                     i++;
                 }
                 adapters = null;
@@ -91,8 +90,7 @@ namespace GetIP
                 result.Add("errorCode", "-1");
                 result.Add("errorMessage", ee.Message);
                 result.Add("errorMessage1", ee.StackTrace);
-                string outjson = JsonConvert.SerializeObject(result);
-                mystr = outjson.ToString();
+                mystr = JsonConvert.SerializeObject(result);
             }
             return mystr;
         }
