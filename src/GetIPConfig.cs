@@ -17,7 +17,7 @@ namespace GetIP
         {
             JObject result = new JObject();
             JObject json = new JObject();
-            string mystr = "";
+            string outjson = "";
             try
             {
                 string userName = GetUserName();
@@ -78,7 +78,7 @@ namespace GetIP
                     result.Add("errorCode", "0");
                     result.Add("errorMessage", "成功");
                     result.Add("result", json);
-                    mystr = JsonConvert.SerializeObject(result);
+                    outjson = JsonConvert.SerializeObject(result);
                     i++;
                 }
                 adapters = null;
@@ -90,9 +90,9 @@ namespace GetIP
                 result.Add("errorCode", "-1");
                 result.Add("errorMessage", ee.Message);
                 result.Add("errorMessage1", ee.StackTrace);
-                mystr = JsonConvert.SerializeObject(result);
+                outjson = JsonConvert.SerializeObject(result);
             }
-            return mystr;
+            return outjson;
         }
         /// <summary>
         /// Returns the last non-null UserName over all Win32_ComputerSystem instances, or an empty
