@@ -3,7 +3,7 @@ using System;
 namespace GetIP.Example
 {
     /// <summary>
-    /// The caller's part: calls each job of GetIP once and prints what comes back.
+    /// Calls each method of GetIP once and prints what comes back.
     /// </summary>
     public class Program
     {

@@ -14,7 +14,7 @@ using Xunit;
 namespace GetIP.Tests
 {
     /// <summary>
-    /// One test a job, each checked against what this machine itself reports.
+    /// Each result is checked against what this machine itself reports.
     /// </summary>
     public class GetIPTests
     {
