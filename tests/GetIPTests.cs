@@ -87,14 +87,21 @@ namespace GetIP.Tests
                 {
                     Process.Start("ip", args).WaitForExit();
                 }
-                mac = NetworkInterface.GetAllNetworkInterfaces()
-                    .Where(a => a.OperationalStatus == OperationalStatus.Up && a.GetPhysicalAddress().GetAddressBytes().Length == 6)
-                    .Select(a => BitConverter.ToString(a.GetPhysicalAddress().GetAddressBytes())).First();
+                // The kernel marks the links Up a moment after "ip link set" returns.
+                for (int tries = 0; mac == null && tries < 50; tries++)
+                {
+                    Thread.Sleep(100);
+                    NetworkInterface[] up = NetworkInterface.GetAllNetworkInterfaces()
+                        .Where(a => a.OperationalStatus == OperationalStatus.Up).ToArray();
+                    mac = up.Any(a => a.Name == "tun0") ? up.Where(a => a.GetPhysicalAddress().GetAddressBytes().Length == 6)
+                        .Select(a => BitConverter.ToString(a.GetPhysicalAddress().GetAddressBytes())).FirstOrDefault() : null;
+                }
                 report = new GetIPConfig().IPConfig();
             });
             thread.Start();
             thread.Join();
             Assert.Equal(0, tunSet);
+            Assert.NotNull(mac);
             Assert.Equal("0", (string)JObject.Parse(report)["errorCode"]);
             Assert.Equal(mac, (string)JObject.Parse(report)["result"]["mac"]);
         }
